@@ -1,0 +1,4 @@
+public class GlobalVars {
+
+	public static int numPlayers = 2;
+}
