@@ -19,7 +19,7 @@ public class JobTests {
 	public void NewRound () {
 		Assert.Equal (18, GameObject.FindGameObjectsWithTag ("Cell").Length);
 		Assert.Equal (3, Ridden (1).transform.localScale.x);
-		Assert.Equal (new Color (1, 0.1f, 1), V (1).transform.GetChild (0).GetComponent<SpriteRenderer> ().color);
+		Assert.Equal (new Color (1, 1, 0.1f), V (0).transform.GetChild (0).GetComponent<SpriteRenderer> ().color);
 	}
 
 	[Fact]
