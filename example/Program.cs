@@ -1,4 +1,4 @@
-// Does Unity's part: builds the Level1 scene, runs its frames on typed input and prints its state.
+// Does Unity's part: builds Level1, runs its frames on typed input, prints its state.
 using System;
 using System.Linq;
 using UnityEngine;

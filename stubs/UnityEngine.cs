@@ -1,4 +1,4 @@
-// Plain stand-in for the Unity engine, which cannot run here: what the scripts call, and a frame loop.
+// Plain stand-in for the Unity engine: what the scripts call, and a frame loop.
 global using Vector2 = UnityEngine.Vector3;
 using System;
 using System.Collections;
@@ -15,7 +15,7 @@ namespace UnityEngine {
 		public static Vector3 operator * (Vector3 a, float f) => new Vector3 (a.x * f, a.y * f, a.z * f);
 		public static Vector3 operator / (Vector3 a, float f) => a * (1 / f);
 		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp (t, 0, 1);
-		public static Vector3 ClampMagnitude (Vector3 v, float max) { float m = MathF.Sqrt (v.sqrMagnitude); return m > max ? v * (max / m) : v; }
+		public static Vector3 ClampMagnitude (Vector3 v, float max) => v * MathF.Min (1, max / MathF.Sqrt (v.sqrMagnitude));
 	}
 
 	public struct Quaternion { public static Quaternion identity; }
@@ -57,18 +57,14 @@ namespace UnityEngine {
 		public static bool operator == (Object a, Object b) => Gone (a) ? Gone (b) : ReferenceEquals (a, b);
 		public static bool operator != (Object a, Object b) => !(a == b);
 		public static Object Instantiate (Object original, Vector3 position = default, Quaternion rotation = default) {
-			var g = Clone ((GameObject) original);
+			var g = (GameObject) original.MemberwiseClone ();
+			g.components = g.components.Select (c => { var k = (Component) c.MemberwiseClone (); k.gameObject = g; return k; }).ToList ();
+			g.transform.children = g.transform.children.Select (t => ((GameObject) Instantiate (t.gameObject)).transform).ToList ();
 			g.transform.position = position;
 			Engine.scene.Add (g);
 			return g;
 		}
 		public static void Destroy (Object o) { o.destroyed = true; Engine.scene.Remove (o as GameObject); }
-		static GameObject Clone (GameObject o) {
-			var g = (GameObject) o.MemberwiseClone ();
-			g.components = o.components.Select (c => { var k = (Component) c.MemberwiseClone (); k.gameObject = g; return k; }).ToList ();
-			g.transform.children = o.transform.children.Select (t => Clone (t.gameObject).transform).ToList ();
-			return g;
-		}
 	}
 
 	public class GameObject : Object {
@@ -94,7 +90,7 @@ namespace UnityEngine {
 	public class Transform : Component {
 		public Vector3 position, eulerAngles, localScale = new Vector3 (1, 1, 1);
 		internal List<Transform> children = new ();
-		public Vector3 up => new Vector3 (-MathF.Sin (eulerAngles.z / Mathf.Rad2Deg), MathF.Cos (eulerAngles.z / Mathf.Rad2Deg), 0);
+		public Vector3 up => new Vector3 (-MathF.Sin (eulerAngles.z / Mathf.Rad2Deg), MathF.Cos (eulerAngles.z / Mathf.Rad2Deg));
 		public Transform GetChild (int i) => children [i];
 		public void SetParent (Transform p) => p.children.Add (this);
 	}

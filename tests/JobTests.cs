@@ -12,7 +12,7 @@ public class JobTests {
 
 	static GameObject V (int i) => GameObject.Find ("V" + i);
 	static GameObject Ridden (int i) => GameObject.FindGameObjectsWithTag ("VirusCell").First (c => c.GetComponent<CellControl> ().playerNum == i);
-	static void Put (GameObject g, float x, float y) { g.transform.position = new Vector3 (x, y, 0); g.GetComponent<Rigidbody2D> ().velocity = default; }
+	static void Put (GameObject g, float x, float y) { g.transform.position = new Vector3 (x, y); g.GetComponent<Rigidbody2D> ().velocity = default; }
 	static void Away (GameObject g) { Put (g, 100, 100); Program.Play ("1"); }
 
 	[Fact]
@@ -78,8 +78,7 @@ public class JobTests {
 		Put (other, 50.7f, 0);
 		Program.Play ("1");
 		Assert.Equal (0.75f, other.transform.localScale.x);
-		Away (V (0));
-		Assert.DoesNotContain ("V0", Program.Play ("100"));
+		Assert.True (cell == null);
 	}
 
 	[Fact]
@@ -91,10 +90,14 @@ public class JobTests {
 
 	[Fact]
 	public void RoundOver () {
-		UnityEngine.Object.Destroy (V (0));
+		GameObject.Destroy (V (0));
 		Assert.Contains ("PLAYER 2 WINS  Score: 1", Program.Play ("1"));
-		Assert.Contains ("WINS", Program.Play ("149"));
+		GameObject.Destroy (V (1));
+		Assert.Contains ("2 WINS", Program.Play ("149"));
 		Assert.StartsWith ("P1:1 | P2:1 | cam", Program.Play ("2"));
+		GameObject.Destroy (V (0));
+		GameObject.Destroy (V (1));
+		Assert.Contains ("DRAW | cam 0", Program.Play ("1"));
 	}
 
 	[Fact]

@@ -50,13 +50,14 @@ public class MakeLevel : MonoBehaviour {
 
 	void GetPlayers() {
 		var v = GameObject.FindGameObjectsWithTag ("Virus");
+		bool draw = v.Length == 0 && numPlayers > 1;
 		numPlayers = v.Length;
 		players = new Transform[numPlayers];
 		for (int i = 0; i < numPlayers; i++) {
 			players [i] = v [i].GetComponent<Transform> ();
 		}
-		if (v.Length == 1) {
-			int n = v [0].GetComponent<VirControl> ().playerNum;
+		if (v.Length == 1 || draw) {
+			int n = draw ? -1 : v [0].GetComponent<VirControl> ().playerNum;
 			GameObject.FindGameObjectWithTag("ScoreKeeper").GetComponent<ScoreControl> ().RoundOver (n);
 		}
 			
@@ -75,6 +76,7 @@ public class MakeLevel : MonoBehaviour {
 				GetPlayers ();
 			}
 		}
+		if (players.Length == 0) return;
 		avgPos /=  players.Length;//divide by num players to get average pos.
 
 		var z = GetFarthestDist (players) * 0.075f - 4.5f;

@@ -46,7 +46,7 @@ public class ScoreControl : MonoBehaviour {
 	}
 
 	public void RoundOver(int winner) {
-		alerts.text="PLAYER " + (winner+1) + " WINS \n Score: " + Scores [winner];
+		alerts.text=winner < 0 ? "DRAW" : "PLAYER " + (winner+1) + " WINS \n Score: " + Scores [winner];
 		Invoke ("LoadNextLevel", 3);
 	}
 	void LoadNextLevel() {
