@@ -56,13 +56,13 @@ namespace UnityEngine {
 		static bool Gone (Object o) => o is null || o.destroyed || o is Component c && c.gameObject.destroyed;
 		public static bool operator == (Object a, Object b) => Gone (a) ? Gone (b) : ReferenceEquals (a, b);
 		public static bool operator != (Object a, Object b) => !(a == b);
-		public static Object Instantiate (Object original, Vector3 position = default, Quaternion rotation = default) {
+		public static T Instantiate<T> (T original, Vector3 position = default, Quaternion rotation = default) where T : Object {
 			var g = (GameObject) original.MemberwiseClone ();
 			g.components = g.components.Select (c => { var k = (Component) c.MemberwiseClone (); k.gameObject = g; return k; }).ToList ();
-			g.transform.children = g.transform.children.Select (t => ((GameObject) Instantiate (t.gameObject)).transform).ToList ();
+			g.transform.children = g.transform.children.Select (t => Instantiate (t.gameObject).transform).ToList ();
 			g.transform.position = position;
 			Engine.scene.Add (g);
-			return g;
+			return g as T;
 		}
 		public static void Destroy (Object o) { o.destroyed = true; Engine.scene.Remove (o as GameObject); }
 	}

@@ -17,7 +17,7 @@ public class MakeLevel : MonoBehaviour {
 		Cursor.visible = false;
 		for (int i = 0; i < 20; i++) {
 			var pos = new Vector2 (Random.Range (-9f, 9f), Random.Range (-5f, 5f));
-			GameObject gc = (GameObject)Instantiate (cellPrefab, pos, Quaternion.identity);
+			GameObject gc = Instantiate (cellPrefab, pos, Quaternion.identity);
 			if (i < numPlayers) {
 				float col = colorStep * i;
 				var c = new Color (1, 1 - col, 0.1f);
@@ -26,7 +26,7 @@ public class MakeLevel : MonoBehaviour {
 					c = new Color (1, 0.1f, col);
 				}
 
-				GameObject go = (GameObject)Instantiate (virPrefab, gc.transform.position, Quaternion.identity);
+				GameObject go = Instantiate (virPrefab, gc.transform.position, Quaternion.identity);
 
 				gc.transform.localScale *= 3f; //keeping track of how strong the cell is.
 

@@ -24,7 +24,7 @@ public class ScoreControl : MonoBehaviour {
 				c = new Color (1, 0.1f, col);
 			}
 			//round score texts
-			ScoreText [i] = (GameObject)Instantiate (roundScoreText);
+			ScoreText [i] = Instantiate (roundScoreText);
 			ScoreText [i].name = "P" + i;
 			var st = ScoreText [i].GetComponent<Text> ();
 			st.text = "P"+(i+1)+":0";
