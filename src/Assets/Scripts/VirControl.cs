@@ -6,7 +6,7 @@ public class VirControl : MonoBehaviour {
 	Rigidbody2D rb;
 
 	public int playerNum = -1;
-	bool dt;
+	bool dying;
 
 	public Color myColor;
 	ScoreControl sc;
@@ -22,8 +22,8 @@ public class VirControl : MonoBehaviour {
 		float moveHorizontal = Input.GetAxis ("Horizontal" + playerNum);
 		float moveVertical = Input.GetAxis ("Vertical" + playerNum);
 		if (moveHorizontal != 0 || moveVertical != 0) {
-			float roatation = Mathf.Atan2 (moveVertical, moveHorizontal) * Mathf.Rad2Deg - 90;
-			transform.eulerAngles = new Vector3 (0, 0, roatation);
+			float rotation = Mathf.Atan2 (moveVertical, moveHorizontal) * Mathf.Rad2Deg - 90;
+			transform.eulerAngles = new Vector3 (0, 0, rotation);
 		}
 		for (int i = 0; i < 4; i++) {
 			if (Input.GetKeyDown ("joystick " + (playerNum+1) + " button " + i) && attached != null) {
@@ -51,8 +51,8 @@ public class VirControl : MonoBehaviour {
 	void LateUpdate () {
 		if (attached != null) {
 			transform.position = attached.transform.position;
-		} else if(!dt){
-			dt = true;
+		} else if(!dying){
+			dying = true;
 			StartCoroutine ("DeathTimer");
 		}
 	}
@@ -74,9 +74,9 @@ public class VirControl : MonoBehaviour {
 					GameObject.Find ("V" + cell.playerNum).GetComponent<VirControl>().Eject ();
 				cell.playerNum = playerNum;
 				attached.GetComponent<SpriteRenderer> ().color = myColor;
-				if (dt) {
-					this.StopCoroutine ("DeathTimer");
-					dt = false;
+				if (dying) {
+					StopCoroutine ("DeathTimer");
+					dying = false;
 				}
 			}
 		}
