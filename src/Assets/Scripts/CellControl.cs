@@ -45,7 +45,7 @@ public class CellControl : MonoBehaviour {
 
 	void OnCollisionEnter2D(Collision2D coll) {		
 		if (coll.gameObject.CompareTag ("VirusCell") || (coll.gameObject.CompareTag("Cell") && gameObject.CompareTag("VirusCell"))) {
-			transform.localScale -= new Vector3 (0.25f, 0.25f, 0); //shirnk over time when other virus cells hit it
+			transform.localScale -= new Vector3 (0.25f, 0.25f, 0); //shrink over time when other virus cells hit it
 			if (transform.localScale.x < 0.5f) {
 				Destroy (gameObject);
 			}

@@ -87,11 +87,11 @@ public class MakeLevel : MonoBehaviour {
 
 		cam.orthographicSize = Mathf.Lerp (cam.orthographicSize, z, Time.deltaTime*camSpeed);
 	}
-	float GetFarthestDist(Transform[] enemies) {
+	float GetFarthestDist(Transform[] targets) {
 		float maxDist = 0f;
-		Vector3 pp = camTrans.position;
-		foreach (Transform pos in enemies) {
-			Vector3 dirToTarget = pos.position - pp;
+		Vector3 camPos = camTrans.position;
+		foreach (Transform target in targets) {
+			Vector3 dirToTarget = target.position - camPos;
 			float dist = dirToTarget.sqrMagnitude;
 			if (dist > maxDist) {
 				maxDist = dist;
